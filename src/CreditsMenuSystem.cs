@@ -13,15 +13,17 @@ public class CreditsMenuSystem : MonoBehaviour {
 	public RectTransform socialMediaButton;
 	public RectTransform[] members;
 	public string[] names;
+	public string[] socialMediaLinks;
 	string[] jobs;
 	public float travelTime;
 	public float fadeTime;
 
 	Vector3[] memberPositions;
 	bool isMemberActive;
+	int activeMemberID;
 
 	public void OpenSocialMediaLink() {
-
+		Application.OpenURL(socialMediaLinks[activeMemberID]);
 	}
 
 	/// <summary>
@@ -46,6 +48,8 @@ public class CreditsMenuSystem : MonoBehaviour {
 		}
 		FadeOutTeamMembers(memberID);
 		FadeInText(memberID);
+		FadeInSocialMediaButton(memberID);
+		activeMemberID = memberID;
 
 		// Scrolling is turned off while a member is shown. The text fade-out in FadeSequence turns
 		// it back on.
@@ -62,6 +66,7 @@ public class CreditsMenuSystem : MonoBehaviour {
 		FadeInTeamMembers(memberID);
 		TravelTeamMemberBack(memberID);
 		FadeOutText();
+		FadeOutSocialMediaButton();
 
 		isMemberActive = false;
 	}

@@ -14,6 +14,7 @@ public class LevelSelectionSystem : MonoBehaviour {
 	string saveFilePath;
 
 	JSONNode levels;
+	Transform touchedLevel;
 
 	// Called during startup.
 	void Start() {
@@ -75,6 +76,22 @@ public class LevelSelectionSystem : MonoBehaviour {
 
 				// Setting the cube size of uncollectable meshes.
 				SetModelScale(levelTransform);
+			}
+		}
+	}
+
+	/// <summary>
+	/// A touch that begins and ends on the same level cube selects that level.
+	/// </summary>
+	void Update() {
+		if (Input.touchCount > 0 && (Input.GetTouch(0).phase == TouchPhase.Began || Input.GetTouch(0).phase == TouchPhase.Ended)) {
+			RaycastHit hit;
+			Transform level = Physics.Raycast(Camera.main.ScreenPointToRay(Input.GetTouch(0).position), out hit) ? hit.transform : null;
+
+			if (Input.GetTouch(0).phase == TouchPhase.Began) {
+				touchedLevel = level;
+			} else if (level != null && level == touchedLevel && level.GetComponent<LevelComponent>()) {
+				OnSelectLevel(level.GetComponent<LevelComponent>());
 			}
 		}
 	}

@@ -21,9 +21,23 @@ public class TweenSystem : MonoBehaviour
 
 	private void Start()
 	{
-		if (CheckPlayerPrefData())
+		if (playStartingAnim && CheckPlayerPrefData())
 		{
 			PlayAnimationList(startingTweenComponent.levelAnimationComponents);
+			PlayerPrefs.SetInt("StartsFromIntro", 0);
+		}
+	}
+
+	/// <summary>
+	/// Each opened level's border tweens to the colour of its difficulty.
+	/// </summary>
+	private void OnLevelUnlock(Transform[] levels)
+	{
+		foreach (Transform level in levels)
+		{
+			Color startColor = level.GetComponent<MeshRenderer>().material.GetColor("_BorderColor");
+
+			StartCoroutine(BorderColorTweenSequence(level, startColor, difficultyColors[level.GetComponent<LevelComponent>().difficulty], defaultTweenTime, defaultDelayTime));
 		}
 	}
 

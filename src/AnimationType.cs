@@ -1,0 +1,8 @@
+public enum AnimationType
+{
+    Move,
+    Rotate,
+    Scale,
+    Color,
+    ImageAlpha
+}

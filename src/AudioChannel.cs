@@ -1,0 +1,6 @@
+public enum AudioChannel
+{
+    Master,
+    Sfx,
+    Music
+}

@@ -1,0 +1,6 @@
+public enum UpAxis
+{
+    X,
+    Y,
+    Z
+}
