@@ -144,9 +144,9 @@ public static class Scenes
             members[i] = (RectTransform)member.transform;
         }
         Text creditsText = MakeUI("CreditsText", bars[2], 120, -120, 600, 100).AddComponent<Text>();
-        creditsText.color = Color.clear;
+        creditsText.color = new Color(1, 1, 1, 0);
         GameObject social = MakeUI("SocialButton", bars[2], 120, 120);
-        Picture(social, Color.clear, "Social");
+        Picture(social, new Color(1, 1, 1, 0), "Social");
         social.AddComponent<Button>().interactable = false;
 
         RectTransform infoText = (RectTransform)MakeUI("InfoText", canvas, 540, 150, 1000, 120).transform;
