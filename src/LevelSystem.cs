@@ -89,7 +89,10 @@ public class LevelSystem : MonoBehaviour {
 					cube.transform.parent = piece.transform;
 					cube.transform.localPosition = grid.cellArray[r, c].cellPosition - grid.cellArray[0, 0].cellPosition;
 					cube.AddComponent<CubeComponent>();
-					cube.AddComponent<BoxCollider>().size = Vector3.one * selectableComponent.modelScale;
+					// The collider stands on the face, clear of the face detectors inside the cube.
+					BoxCollider cubeCollider = cube.AddComponent<BoxCollider>();
+					cubeCollider.size = Vector3.one * selectableComponent.modelScale;
+					cubeCollider.center = (grid.transform.position - gridSystem.transform.position).normalized * (selectableComponent.modelScale / 2);
 
 					grid.collisionPoints[(selectableComponent.locationRow + r) * numberOfCells + selectableComponent.locationColumn + c] = 1;
 				}
