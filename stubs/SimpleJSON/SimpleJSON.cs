@@ -95,7 +95,5 @@ namespace SimpleJSON
                 default: return "null";
             }
         }
-
-        public override string ToString() => ToJSON(0);
     }
 }

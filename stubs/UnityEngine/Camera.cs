@@ -12,7 +12,7 @@ namespace UnityEngine
         public float farClipPlane = 1000f;
         Matrix4x4? projection;
 
-        public static Camera main => FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.tag == "MainCamera");
+        public static Camera main => FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.gameObject.tag == "MainCamera");
 
         public Matrix4x4 projectionMatrix
         {
@@ -59,7 +59,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider;
-        public Vector3 point;
         public float distance;
         public Transform transform => collider?.transform;
     }
@@ -107,7 +106,7 @@ namespace UnityEngine
                     far = Math.Min(far, Math.Max(t1, t2));
                     missed = near > far;
                 }
-                if (!missed && near < hit.distance) hit = new RaycastHit { collider = c, distance = near, point = ray.origin + ray.direction * near };
+                if (!missed && near < hit.distance) hit = new RaycastHit { collider = c, distance = near };
             }
             return hit.collider != null;
         }

@@ -117,8 +117,6 @@ namespace UnityEngine
             return found;
         }
 
-        public static IEnumerable<GameObject> Objects => objects.Where(g => !g.destroyed);
-
         static List<MonoBehaviour> Behaviours() => objects.Where(g => !g.destroyed).SelectMany(g => g.components.ToList()).OfType<MonoBehaviour>().ToList();
 
         internal static void Created(Component c)

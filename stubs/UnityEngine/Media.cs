@@ -26,8 +26,6 @@ namespace UnityEngine
             Host.Log("music " + clip.name + " volume " + volume.ToString("0.##"));
         }
 
-        public void Stop() => isPlaying = false;
-
         public void PlayOneShot(AudioClip oneShot, float volumeScale = 1f)
         {
             if (oneShot != null) Host.Log("sound " + oneShot.name + " volume " + (volume * volumeScale).ToString("0.##"));

@@ -36,7 +36,6 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name;
-        public int buildIndex;
     }
 
     public static class SceneManager
@@ -48,7 +47,7 @@ namespace UnityEngine.SceneManagement
 
         public static void LoadScene(int sceneBuildIndex) => Host.RequestScene(sceneBuildIndex);
 
-        public static Scene GetActiveScene() => new Scene { name = Host.ActiveSceneName, buildIndex = Host.ActiveScene };
+        public static Scene GetActiveScene() => new Scene { name = Host.ActiveSceneName };
     }
 }
 

@@ -27,7 +27,7 @@ namespace UnityEngine
         public TouchPhase phase;
     }
 
-    public enum KeyCode { None, Escape, Return, Space, Backspace, Menu }
+    public enum KeyCode { None, Escape }
 
     public static class Input
     {
@@ -45,7 +45,7 @@ namespace UnityEngine
         public static bool GetKeyUp(KeyCode key) => Host.releasedKey == key;
     }
 
-    public enum RuntimePlatform { LinuxPlayer, Android, IPhonePlayer, WindowsPlayer, OSXPlayer }
+    public enum RuntimePlatform { LinuxPlayer, Android, IPhonePlayer }
 
     public static class Application
     {
@@ -116,7 +116,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Host.Log(message?.ToString());
-        public static void LogError(object message) => Host.Log("Error: " + message);
     }
 
     public enum CubemapFace { Unknown = -1, PositiveX = 0, NegativeX, PositiveY, NegativeY, PositiveZ, NegativeZ }

@@ -33,3 +33,28 @@ public class LaunchTests : Play
         Assert.Equal("value", PlayerPrefs.GetString("old"));
     }
 }
+
+public class FadeTests : Play
+{
+    [Fact]
+    public void ScenesFadeInAndOutAndTheBackKeyGoesToTheBackMenu()
+    {
+        Launch();
+        Wait(0.5f);
+        Assert.False(Find("FadePanel").activeSelf);
+        Assert.Equal(0f, Get<UnityEngine.UI.Image>("FadePanel").color.a);
+
+        Key(KeyCode.Escape);
+        Assert.Equal("2menuScene", Host.ActiveSceneName);
+        Press("Systems", "LoadWithFade", 5);
+        Wait(0.15f);
+        Assert.True(Find("FadePanel").activeSelf);
+        Assert.InRange(Get<UnityEngine.UI.Image>("FadePanel").color.a, 0.2f, 0.8f);
+        Wait(0.3f);
+        Assert.Equal("4levelSelectionScene", Host.ActiveSceneName);
+
+        Key(KeyCode.Escape);
+        Wait(0.4f);
+        Assert.Equal("2menuScene", Host.ActiveSceneName);
+    }
+}
