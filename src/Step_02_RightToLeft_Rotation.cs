@@ -56,7 +56,7 @@ public class Step_02_RightToLeft_Rotation : StepComponent {
 
     public override void SetFaceRotation(CubemapFace face) {
         // If the face is the same as at touch start, the swipe did not turn the cube, so the
-        // finger hint restarts from the bottom.
+        // finger hint restarts from the right.
         if (currentFace != face) {
             nextStepIndex = 3;
             finished = true;

@@ -153,7 +153,6 @@ namespace UnityEngine
             return v + t * q.w + Vector3.Cross(u, t);
         }
 
-        public override string ToString() => eulerAngles.ToString();
     }
 
     public struct Matrix4x4

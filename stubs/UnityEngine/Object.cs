@@ -80,8 +80,6 @@ namespace UnityEngine
         public static GameObject[] FindGameObjectsWithTag(string tag) =>
             Host.objects.Where(g => !g.destroyed && g.activeInHierarchy && g.tag == tag).ToArray();
 
-        public void SendMessage(string methodName) => SendMessage(methodName, null);
-
         public void SendMessage(string methodName, object value)
         {
             bool received = false;
@@ -101,8 +99,7 @@ namespace UnityEngine
         public override string name { get => gameObject.name; set => gameObject.name = value; }
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public T[] GetComponents<T>() => gameObject.GetComponents<T>();
-        public void SendMessage(string methodName) => gameObject.SendMessage(methodName);
+        public void SendMessage(string methodName) => gameObject.SendMessage(methodName, null);
         public void SendMessage(string methodName, object value) => gameObject.SendMessage(methodName, value);
     }
 

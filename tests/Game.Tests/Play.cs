@@ -71,6 +71,5 @@ public abstract class Play : IDisposable
         Host.Frame();
     }
 
-    protected bool Logged(string line) => log.Contains(line);
     protected int Count(string line) => log.Count(l => l == line);
 }
