@@ -203,11 +203,13 @@ public class MenuSystem : MonoBehaviour {
             settingsBarElements[i].sizeDelta = new Vector2(barSize.width, barSize.height);
         }
 
+		// Starting positions are recorded before the bars are moved into place, so the stored
+		// positions are the ones from before layout.
+		SendMessage("SetStartingPositions");
+
 		for (int i = 1; i < settingsBarElements.Length; i++) {
 			settingsBarElements[i].localPosition = new Vector3(barSize.width * (i - 1), 0, 0);
 		}
-
-		SendMessage("SetStartingPositions");
     }
 
     public void SetDragging(bool isDragging) {

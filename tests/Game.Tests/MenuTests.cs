@@ -188,8 +188,12 @@ public class MenuTests : Play
     public void CreditsMemberTravelsShowsNameAndLinkThenGoesBack()
     {
         Ready();
+        Press("Systems", "SetDragging", true);
+        Find("SettingsHolder").transform.localPosition = new Vector3(-2700, 0, 0);
+        Wait(0.1f);
+        Press("Systems", "SetDragging", false);
+        Wait(1f);
         Transform member = Find("Member2").transform;
-        Vector3 start = member.position;
         Press("Systems", "SelectTeamMember", 2);
         Wait(0.6f);
 
@@ -202,7 +206,7 @@ public class MenuTests : Play
         Assert.Contains("open URL https://example.com/can", log);
 
         Wait(2f);
-        Assert.Equal(start, member.position);
+        Assert.Equal(new Vector3(120, 0, 0), member.localPosition);
         Assert.Equal(1f, Get<Image>("Member1").color.a);
         Assert.False(Get<Button>("SocialButton").interactable);
 
@@ -211,6 +215,7 @@ public class MenuTests : Play
         Press("Systems", "SelectTeamMember", 3);
         Wait(0.6f);
         Assert.Equal(0f, Get<Text>("CreditsText").color.a);
+        Assert.Equal(new Vector3(360, 0, 0), Find("Member3").transform.localPosition);
         Assert.True(Get<ScrollRect>("Settings").enabled);
     }
 
