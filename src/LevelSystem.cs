@@ -124,6 +124,11 @@ public class LevelSystem : MonoBehaviour {
 	}
 
 	void SaveLevel() {
+		if (isCompleted) {
+			File.Delete(saveFilePath);
+			return;
+		}
+
 		JSONNode jason = JSON.Parse("{ }");
 
 		foreach (SelectableComponent piece in pieces) {

@@ -254,8 +254,10 @@ public class GameTests : Play
     {
         StartLevel("Levels/0/2");
         Drag(X(0), Y(0), X(1), DropY(2));
-        Press("Systems", "LoadMenu");
+        Wait(6f);
+        Key(KeyCode.Escape);
         Wait(1f);
+        Assert.False(File.Exists(Path.Combine(data, "saved_level_0_02.json")));
         Press("Levels/0/2", "LoadLevel");
         Wait(1f);
         Assert.Equal(new Vector3(1.5f, 1, -1), Find("Cube/Pieces/PositiveX_0").transform.position);
