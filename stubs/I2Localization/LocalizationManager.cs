@@ -1,4 +1,5 @@
-// Stand-in for the I2 Localization plug-in's LocalizationManager (namespace I2.Loc): reads the project's terms table.
+// Stand-in for the I2 Localization plug-in's LocalizationManager (namespace I2.Loc): reads the project's terms table
+// and keeps the language that is set in PlayerPrefs.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -18,7 +19,7 @@ namespace I2.Loc
             string[] rows = Resources.Load<TextAsset>("I2Languages").text.Replace("\r", "").Split('\n').Where(r => r.Length > 0).ToArray();
             languages = rows[0].Split('\t').Skip(1).ToList();
             terms = rows.Skip(1).Select(r => r.Split('\t')).ToDictionary(r => r[0], r => r.Skip(1).ToArray());
-            current = languages[0];
+            current = languages.Contains(PlayerPrefs.GetString("Language")) ? PlayerPrefs.GetString("Language") : languages[0];
         }
 
         internal static void Forget() => languages = null;
@@ -32,7 +33,7 @@ namespace I2.Loc
         public static string CurrentLanguage
         {
             get { Load(); return current; }
-            set { Load(); if (languages.Contains(value)) current = value; }
+            set { Load(); if (languages.Contains(value)) PlayerPrefs.SetString("Language", current = value); }
         }
 
         public static string GetTranslation(string term)

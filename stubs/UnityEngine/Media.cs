@@ -36,12 +36,10 @@ namespace UnityEngine
             if (oneShot != null) Host.Log("sound " + oneShot.name + " volume " + playVolume.ToString("0.##"));
         }
 
-        bool stoppedByDisable;
-
+        /// As in Unity, disabling stops it; a source that AddComponent makes has playOnAwake on, so enabling plays its clip.
         internal override void OnEnabledChanged()
         {
-            if (!enabled) { stoppedByDisable = isPlaying; isPlaying = false; }
-            else if (stoppedByDisable) { stoppedByDisable = false; Play(); }
+            if (enabled) Play(); else isPlaying = false;
         }
     }
 

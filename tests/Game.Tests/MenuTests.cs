@@ -73,8 +73,12 @@ public class MenuTests : Play
         Wait(0.5f);
         Assert.Equal("Flag_Turkish", Get<Image>("LanguageFlag").sprite.name);
         Assert.Equal("Türkçe", Get<Text>("InfoText").text);
-        Assert.Equal("Ses açık", I2.Loc.ScriptLocalization.SOUND_ON);
 
+        Host.Reset(data);
+        Launch();
+        Ready();
+        Assert.Equal("Flag_Turkish", Get<Image>("LanguageFlag").sprite.name);
+        Assert.Equal("Ses açık", I2.Loc.ScriptLocalization.SOUND_ON);
         Press("Systems", "ChangeLanguage");
         Assert.Equal("Flag_English", Get<Image>("LanguageFlag").sprite.name);
         Wait(2.5f);
@@ -93,12 +97,18 @@ public class MenuTests : Play
         Assert.Equal("Sound off", Get<Text>("InfoText").text);
 
         Press("Systems", "ToggleMusic");
-        AudioSource menuMusic = Get<AudioSource>("AudioSystem/MusicSource2");
         Assert.Equal(0f, PlayerPrefs.GetFloat("music vol", 1));
         Assert.Equal("MusicOff", Get<Image>("MusicButton").sprite.name);
-        Assert.False(menuMusic.isPlaying);
+        Assert.False(Get<AudioSource>("AudioSystem/MusicSource2").isPlaying);
 
+        Host.Reset(data);
+        Launch();
+        Ready();
+        log.Clear();
         Press("Systems", "ToggleMusic");
+        Wait(1f);
+        AudioSource menuMusic = Get<AudioSource>("AudioSystem/MusicSource2");
+        Assert.Contains(log, l => l.StartsWith("music LVL - Menu"));
         Assert.True(menuMusic.isPlaying);
         Assert.Equal(1f, menuMusic.volume);
         Assert.Equal("MusicOn", Get<Image>("MusicButton").sprite.name);
