@@ -59,7 +59,8 @@ public static class Program
                 }
                 break;
             case "release":
-                Host.SetTouch(finger, TouchPhase.Ended);
+            case "cancel":
+                Host.SetTouch(finger, words[0] == "cancel" ? TouchPhase.Canceled : TouchPhase.Ended);
                 Host.Frame();
                 break;
             case "key":

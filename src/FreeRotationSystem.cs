@@ -38,6 +38,7 @@ public class FreeRotationSystem : MonoBehaviour
     private float localTime;
     private Vector2 previousMouse;
     private Vector2 defMouse;
+    private Vector2 swipeMouse;
     private float pressingTime;
 
     private Quaternion startQ;
@@ -53,6 +54,7 @@ public class FreeRotationSystem : MonoBehaviour
     void Start()
     {
         CalculateReferenceDif();
+        startQ = targetQ = cameraPivot.rotation;
 
         if(zoomInAtStart)
         {
@@ -79,12 +81,18 @@ public class FreeRotationSystem : MonoBehaviour
 
             if(pressed == true)
             {
-                if(Input.GetTouch(0).phase == TouchPhase.Ended)
+                if(Input.GetTouch(0).phase == TouchPhase.Ended || Input.GetTouch(0).phase == TouchPhase.Canceled)
                 {
                     pressed = false;
                     OnUp();
                 }
             }
+        }
+        else if(pressed == true && Input.touchCount == 0)
+        {
+            // The finger went up while a lock hid its Ended phase.
+            pressed = false;
+            OnUp();
         }
 
         if(pressed == true && !isPaused && !isMouseLock)
@@ -254,6 +262,7 @@ public class FreeRotationSystem : MonoBehaviour
     void OnDown()
     {
         previousMouse = Input.GetTouch(0).position;
+        swipeMouse = Vector2.zero;
         pressingTime = 0f;
         cameraSystem.CubeZoomOut();
         SendMessage("OnFreeRotationsStarts",true);
@@ -271,6 +280,7 @@ public class FreeRotationSystem : MonoBehaviour
             // Each Euler axis is snapped on its own, so the pivot ends up on a face-aligned
             // rotation.
             targetQ = Quaternion.Euler(GetNormalAngle(cameraPivot.eulerAngles.x),GetNormalAngle(cameraPivot.eulerAngles.y),GetNormalAngle(cameraPivot.eulerAngles.z));
+            defMouse = swipeMouse;
 
             // A short, small swipe counts as a flick and turns one extra face in the swipe's main
             // direction. For example, a 30 px horizontal swipe within 0.1 s adds a 90 degree turn
@@ -307,6 +317,7 @@ public class FreeRotationSystem : MonoBehaviour
         cameraPivot.Rotate(new Vector3(0,0,-1f),defMouse.y * Time.deltaTime * rotationSensivity);
 
         previousMouse = inputPosition;
+        swipeMouse += defMouse;
         pressingTime += Time.deltaTime;
     }
 

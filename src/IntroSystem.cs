@@ -35,7 +35,6 @@ public class IntroSystem: MonoBehaviour
 	{
 		Application.targetFrameRate = 60;
 		fadeLock = false;	
-		PlayerPrefs.SetInt ("StartsFromIntro", 1);
 
 		Input.multiTouchEnabled = false;
 		Input.simulateMouseWithTouches = false;
@@ -46,7 +45,9 @@ public class IntroSystem: MonoBehaviour
 		{
 			PlayerPrefs.DeleteAll ();
 			var versionCheck = File.Create (check);
+			versionCheck.Close ();
 		}
+		PlayerPrefs.SetInt ("StartsFromIntro", 1);
 
 		Vector3 leftUpV3 = Camera.main.WorldToScreenPoint(leftReference.position);
 		Vector3 rightUpV3 = Camera.main.WorldToScreenPoint(rightReference.position);

@@ -8,7 +8,7 @@ public class MatrixBlender : MonoBehaviour
 
     private void Awake()
     {
-        mainCam = FindObjectOfType<Camera>();
+        mainCam = GetComponent<Camera>();
     }
 
     public static Matrix4x4 MatrixLerp(Matrix4x4 from, Matrix4x4 to, float time)

@@ -47,11 +47,16 @@ public class MenuFreeRotationSystem : MonoBehaviour
 
             if(pressed == true)
             {
-                if(Input.GetTouch(0).phase == TouchPhase.Ended)
+                if(Input.GetTouch(0).phase == TouchPhase.Ended || Input.GetTouch(0).phase == TouchPhase.Canceled)
                 {
                     pressed = false;
                 }
             }
+        }
+        else if(Input.touchCount == 0)
+        {
+            // The finger went up while a lock hid its Ended phase.
+            pressed = false;
         }
 
         if(pressed == true && !isMouseLock && !isPaused)

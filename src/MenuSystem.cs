@@ -157,8 +157,8 @@ public class MenuSystem : MonoBehaviour {
         for (int i = 0; i < settingsBars.Length; i++) {
             distance[i] = Mathf.Abs(center.transform.position.x - settingsBars[i].transform.position.x);
 
-			// Tripling the current bar's distance makes the strip need a bigger swipe to leave the
-			// current bar than to settle on another.
+			// Tripling the current bar's distance lets a swipe of a little over a quarter bar width
+			// leave the current bar for its neighbour.
 			if (i == currentBarNum) {
 				distance[i] *= 3;
 			}

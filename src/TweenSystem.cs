@@ -212,6 +212,8 @@ public class TweenSystem : MonoBehaviour
 
 			yield return null;
 		}
+
+		targetRenderer.color = endColor;
 	}
 
 	private IEnumerator BorderColorTweenSequence(Transform targetTransform, Color startColor, Color endColor, float tweenTime, float delayTime)
@@ -233,6 +235,8 @@ public class TweenSystem : MonoBehaviour
 			
 			yield return null;
 		}
+
+		targetRenderer.material.SetColor("_BorderColor", endColor);
 	}
 
 	/// <summary>

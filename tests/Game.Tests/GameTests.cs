@@ -101,6 +101,21 @@ public class GameTests : Play
         Assert.Equal(90f, pivot.eulerAngles.y, 1);
         Assert.Equal(CubemapFace.NegativeZ, cameraSystem.currentFace);
         Assert.True(cameraSystem.orthoOn);
+
+        // A touch the system cancels, or a lift that a lock hid, snaps the cube as a lift does.
+        Touch(540, 960);
+        Move(700, 960, 10);
+        Release(TouchPhase.Canceled);
+        Wait(1f);
+        Assert.Equal(90f, pivot.eulerAngles.y, 1);
+        Touch(540, 960);
+        Move(700, 960, 10);
+        Press("Systems", "SetMouseLock", true);
+        Release();
+        Press("Systems", "SetMouseLock", false);
+        Wait(1f);
+        Assert.Equal(90f, pivot.eulerAngles.y, 1);
+        Assert.True(cameraSystem.orthoOn);
     }
 
     [Fact]
@@ -113,8 +128,9 @@ public class GameTests : Play
         Wait(1f);
         Assert.Equal(CubemapFace.NegativeZ, cameraSystem.currentFace);
 
+        // Over three frames, the 24 px of the whole swipe count.
         Touch(540, 960);
-        Move(540, 990, 1);
+        Move(540, 984, 3);
         Release();
         Wait(1f);
         Assert.Equal(CubemapFace.NegativeY, cameraSystem.currentFace);
@@ -152,7 +168,8 @@ public class GameTests : Play
         Move(X(2), DropY(1), 10);
         Assert.True(piece.position.x > 1.5f);
         Assert.Equal(0f, piece.position.y, 1);
-        Release();
+        // A touch the system cancels drops the piece as a lift does.
+        Release(TouchPhase.Canceled);
         Wait(0.5f);
 
         Assert.Contains("sound SuccessPlop volume 1", log);

@@ -12,6 +12,7 @@ public class LaunchTests : Play
         Host.Frame();
 
         Assert.False(PlayerPrefs.HasKey("old"));
+        Assert.Equal(1, PlayerPrefs.GetInt("StartsFromIntro"));
         Assert.True(File.Exists(Path.Combine(data, "version_1.0_player_prefs")));
         Assert.InRange(PlayerPrefs.GetFloat("RefDif"), 600f, 700f);
         Assert.True(UM_GameServiceManager.Instance.IsConnected);

@@ -24,6 +24,7 @@ public class MenuTests : Play
         Assert.True(Get<ScrollRect>("Settings").enabled);
         Assert.False(Get<MenuFreeRotationSystem>("Systems").isPaused);
         Assert.Equal(Vector3.one, Find("Settings").transform.localScale);
+        Assert.Equal(new Color(0.1f, 0.1f, 0.2f), Get<Image>("Background").color);
 
         Press("Systems", "LoadWithFade", 5);
         Wait(0.5f);
@@ -245,7 +246,19 @@ public class MenuTests : Play
         float turned = pivot.eulerAngles.y;
         Assert.True(turned - spun > 10f);
 
-        Host.Find("Settings").GetComponent<InputDisableComponent>().OnPointerEnter(null);
+        // A finger that goes up over the strip, or whose touch the system cancels, ends the turn.
+        InputDisableComponent strip = Host.Find("Settings").GetComponent<InputDisableComponent>();
+        Touch(500, 1000);
+        strip.OnPointerEnter(null);
+        Release();
+        strip.OnPointerExit(null);
+        Wait(0.1f);
+        Touch(500, 1000);
+        Release(TouchPhase.Canceled);
+        Wait(0.1f);
+        turned = pivot.eulerAngles.y;
+
+        strip.OnPointerEnter(null);
         Touch(500, 1000);
         Move(600, 1000, 5);
         Release();

@@ -59,9 +59,9 @@ public abstract class Play : IDisposable
         }
     }
 
-    protected void Release()
+    protected void Release(TouchPhase phase = TouchPhase.Ended)
     {
-        Host.SetTouch(finger, TouchPhase.Ended);
+        Host.SetTouch(finger, phase);
         Host.Frame();
     }
 

@@ -65,9 +65,7 @@ public class SelectionTests : Play
 
         Wait(1f);
         Color hard = Get<TweenSystem>("Systems").difficultyColors[2];
-        Color border = Get<MeshRenderer>("Levels/0/3").sharedMaterial.GetColor("_BorderColor");
-        Assert.Equal(hard.r, border.r, 1);
-        Assert.Equal(hard.g, border.g, 1);
+        Assert.Equal(hard, Get<MeshRenderer>("Levels/0/3").sharedMaterial.GetColor("_BorderColor"));
     }
 
     [Fact]
