@@ -137,8 +137,7 @@ namespace UnityEngine
             }
             Quaternion r = new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb);
             float len = (float)Math.Sqrt(r.x * r.x + r.y * r.y + r.z * r.z + r.w * r.w);
-            // As Unity normalises, a zero quaternion (the default value) comes out as the identity.
-            return len < 1e-6f ? identity : new Quaternion(r.x / len, r.y / len, r.z / len, r.w / len);
+            return new Quaternion(r.x / len, r.y / len, r.z / len, r.w / len);
         }
 
         public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(
