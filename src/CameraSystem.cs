@@ -42,7 +42,7 @@ public class CameraSystem : MonoBehaviour
 
         // Both projections are built once from the screen aspect. For example, 1080x1920 gives an
         // aspect of 0.5625 and an ortho half-width of 50 * 0.5625 = 28.125.
-        aspect = (float)Screen.width / (float)Screen.height;
+        aspect = (float)Screen.width / Screen.height;
 
         ortho = Matrix4x4.Ortho(-orthographicSize * aspect, orthographicSize * aspect, -orthographicSize, orthographicSize, near, far);
         perspective = Matrix4x4.Perspective(fov, aspect, near, far);
@@ -134,7 +134,7 @@ public class CameraSystem : MonoBehaviour
 
         animationSpeed = 5f;
         // The aspect is recomputed here in case the screen size changed since Awake.
-        aspect = (float)Screen.width / (float)Screen.height;
+        aspect = (float)Screen.width / Screen.height;
         perspective = Matrix4x4.Perspective(fov, aspect, near, far);
         blender.BlendToMatrix(perspective, animationSpeed);
 

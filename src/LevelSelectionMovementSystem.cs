@@ -34,7 +34,7 @@ public class LevelSelectionMovementSystem : MonoBehaviour
     {
         // Dragging up moves the camera down. For example, 100 px at 0.01 sensitivity gives a 1
         // unit move.
-        dragAmount = ((Vector2)touchPosition - Input.GetTouch(0).position).y * sensivity;
+        dragAmount = (touchPosition - Input.GetTouch(0).position).y * sensivity;
         touchPosition = Input.GetTouch(0).position;
     }
 

@@ -183,7 +183,7 @@ public class MenuFreeRotationSystem : MonoBehaviour
 
         for(float t = 0.0f; t < 1.0f; t += Time.deltaTime / speedUpTime)
         {
-            rotationSpeed = (float)t;
+            rotationSpeed = t;
             yield return null;
         }
         
