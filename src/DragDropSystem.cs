@@ -205,7 +205,7 @@ public class DragDropSystem : MonoBehaviour
 			// The lock holds until AfterAnimationFinished, so a second drag cannot start in the
 			// meantime.
 			Lock();
-			SendMessage("SelectPiece", (selectedPieceTransform.gameObject));
+			SendMessage("SelectPiece", selectedPieceTransform.gameObject);
 			SendMessage("PlayHoldingAnimation");
 
 		}

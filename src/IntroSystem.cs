@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using System.CodeDom;
 using System.IO;
 using UnityEngine.UI;
 
@@ -59,8 +58,7 @@ public class IntroSystem: MonoBehaviour
 			// later one (z over y over x) is the value kept.
 			if (Mathf.RoundToInt (Mathf.Abs (diff [i])) != 0) 
 			{
-				float roundedDiff = Mathf.Abs(diff[i]);
-				PlayerPrefs.SetFloat ("RefDif", roundedDiff);
+				PlayerPrefs.SetFloat ("RefDif", Mathf.Abs(diff[i]));
 			}
 		}
 		if (deletePlayerPrefsAtBeginning) 

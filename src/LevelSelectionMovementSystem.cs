@@ -88,13 +88,11 @@ public class LevelSelectionMovementSystem : MonoBehaviour
     // Returns DeltaTime
     float DeltaTime(float startTime, float tweenTime)
     {
-        float deltaTime;
         float timeSinceStarted = Time.time - startTime;
 
         if(timeSinceStarted < tweenTime)
         {
-            deltaTime = timeSinceStarted / tweenTime;
-            return deltaTime;
+            return timeSinceStarted / tweenTime;
         }
 
         return 1f;
