@@ -100,16 +100,16 @@ public class FadeSystem : MonoBehaviour
     }
 
     /// <summary>
-    /// Lerps the panel alpha from its current value to alphaValue over fadingOutTime seconds. For
+    /// Lerps the panel alpha from its current value to alphaValue over fadingTime seconds. For
     /// example, with 0.3 s at 60 fps, t grows by about 0.056 per frame, so the fade takes about 18
     /// frames.
     /// </summary>
-    IEnumerator SceneFadeSequence(float alphaValue, float fadingOutTime)
+    IEnumerator SceneFadeSequence(float alphaValue, float fadingTime)
     {
         Color tempColor = fadePanel.color;
         float alpha = tempColor.a;
 
-        for(float t = 0.0f; t < 1.0f; t += Time.deltaTime / fadingOutTime)
+        for(float t = 0.0f; t < 1.0f; t += Time.deltaTime / fadingTime)
         {
             tempColor.a = Mathf.Lerp(alpha,alphaValue,t);
             fadePanel.color = tempColor;
@@ -133,7 +133,7 @@ public class FadeSystem : MonoBehaviour
         }
     }
 
-    IEnumerator SceneDelayedFadeSequence(float alphaValue, float fadingOutTime, float delayTime)
+    IEnumerator SceneDelayedFadeSequence(float alphaValue, float fadingTime, float delayTime)
     {
         // Waits delayTime seconds (1.5 s from SceneFadeOutWithDelay) before fading starts.
         for(float t = 0.0f; t < 1.0f; t += Time.deltaTime / delayTime)
@@ -144,7 +144,7 @@ public class FadeSystem : MonoBehaviour
         Color tempColor = fadePanel.color;
         float alpha = tempColor.a;
 
-        for(float t = 0.0f; t < 1.0f; t += Time.deltaTime / fadingOutTime)
+        for(float t = 0.0f; t < 1.0f; t += Time.deltaTime / fadingTime)
         {
             tempColor.a = Mathf.Lerp(alpha,alphaValue,t);
             fadePanel.color = tempColor;

@@ -96,7 +96,7 @@ public class TweenSystem : MonoBehaviour
 			}
 			else if (levelAnimationComponent.animationType == AnimationType.ImageAlpha)
 			{
-				StartCoroutine(TextColorShiftSequence(levelAnimationComponent.targetTransform.GetComponent<Image>(), levelAnimationComponent.tweenTime));
+				StartCoroutine(ImageAlphaShiftSequence(levelAnimationComponent.targetTransform.GetComponent<Image>(), levelAnimationComponent.tweenTime));
 			}
 			else
 			{
@@ -195,9 +195,9 @@ public class TweenSystem : MonoBehaviour
 
 	private IEnumerator ColorTweenSequence(Transform targetTransform, Color startColor, Color endColor, float tweenTime, float delayTime)
 	{
-		Image targetRenderer = targetTransform.GetComponent<Image>();
+		Image targetImage = targetTransform.GetComponent<Image>();
 
-		targetRenderer.color = startColor;
+		targetImage.color = startColor;
 
 		for (float i = 0; i < 1; i += (Time.deltaTime / delayTime)) 
 		{
@@ -208,12 +208,12 @@ public class TweenSystem : MonoBehaviour
 		{
 			Color tempColor = Color.Lerp(startColor, endColor, i);
 
-			targetRenderer.color = tempColor;
+			targetImage.color = tempColor;
 
 			yield return null;
 		}
 
-		targetRenderer.color = endColor;
+		targetImage.color = endColor;
 	}
 
 	private IEnumerator BorderColorTweenSequence(Transform targetTransform, Color startColor, Color endColor, float tweenTime, float delayTime)
@@ -243,7 +243,7 @@ public class TweenSystem : MonoBehaviour
 	/// Fades alpha linearly from 0 to 1 over colorShiftTime, then sets it to exactly 1. The target
 	/// needs an Image.
 	/// </summary>
-	private IEnumerator TextColorShiftSequence(Image targetImage, float colorShiftTime)
+	private IEnumerator ImageAlphaShiftSequence(Image targetImage, float colorShiftTime)
 	{
 		Color tempColor = targetImage.color;
 		
