@@ -37,7 +37,7 @@ public class AudioSystem : MonoBehaviour
             // Two sources let the outgoing track fade out while the incoming one fades in.
             // activeMusicSourceIndex alternates between 0 and 1.
             musicSources = new AudioSource[2];
-            for(int i = 0; i < 2; i++)
+            for(int i = 0; i < musicSources.Length; i++)
             {
                 GameObject newMusicSource = new GameObject("MusicSource" + (i + 1));
                 musicSources[i] = newMusicSource.AddComponent<AudioSource>();
